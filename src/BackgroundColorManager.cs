@@ -67,14 +67,15 @@ public class BackgroundColorManager : MonoBehaviour
         player = GameObject.Find("Player").GetComponent<Player>();
 
         // The non-tournament colour pair is applied first; in daily play it is replaced just
-        // below, but only if an index was set beforehand.
+        // below.
         newBGColor = oldBGColor = currentBGColor = BackgroundColorsChineseNewYear[colorIndex];
         myCamera.backgroundColor = currentBGColor;
         light.material.color = LightGradientColorsChineseNewYear[colorIndex];
         player.setOutlineColor(currentBGColor);
 
-        // pRNGColorIndex stays -1 unless setColorIndex ran before Start, since Awake resets it.
-        if (GameManager.playingDaily && pRNGColorIndex >= 0)
+        // pRNGColorIndex stays -1 unless setColorIndex ran before Start, since Awake resets it;
+        // then daily play takes the first tournament pair.
+        if (GameManager.playingDaily)
         {
 
             if (pRNGColorIndex < 0)
