@@ -20,18 +20,15 @@ public class EventManager {
 	}
 
 	Dictionary<Type, EventDelegate> delegates = new Dictionary<Type, EventDelegate> ();
-	// Each handler with the wrapper that calls it, so a second AddListener of the same handler is seen.
-	Dictionary<Delegate, EventDelegate> lookup = new Dictionary<Delegate, EventDelegate> ();
+	// Every handler added, so a second AddListener of the same handler is seen.
+	HashSet<Delegate> listening = new HashSet<Delegate> ();
 
 	public void AddListener<T> (EventDelegate<T> del) where T : GameEventType {
-		if (lookup.ContainsKey (del))
+		if (!listening.Add (del))
 			return;
-		EventDelegate internalDelegate = (e) => del ((T)e);
-		lookup [del] = internalDelegate;
-
 		EventDelegate existing;
 		delegates.TryGetValue (typeof(T), out existing);
-		delegates [typeof(T)] = existing + internalDelegate;
+		delegates [typeof(T)] = existing + ((e) => del ((T)e));
 	}
 
 	public void TriggerEvent (GameEventType e) {
