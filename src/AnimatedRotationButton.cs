@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AnimatedRotationButton : MonoBehaviour {
 	
-	private float degree = 0.0f;
+	private float phase = 0.0f;
 	
 	public float rotationOffset = 0.0f;
     public bool fullRotation = false;
@@ -25,13 +25,13 @@ public class AnimatedRotationButton : MonoBehaviour {
         else
         {
 
-            // Degree is radians, so with the default speed of 0.1 per frame one full rock takes
+            // The phase is in radians, so with the default speed of 0.1 per frame one full rock takes
             // about 63 frames.
-            float rotationAmount = (float)Mathf.Sin(degree);
+            float rotationAmount = Mathf.Sin(phase);
 
             transform.localRotation = Quaternion.Euler(0, 0, (rotationAmount * rotationAmmount) + rotationOffset);
 
-            degree += rotateSpeed;
+            phase += rotateSpeed;
         }
 	}
 }
