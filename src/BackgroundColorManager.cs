@@ -26,7 +26,7 @@ public class BackgroundColorManager : MonoBehaviour
 
 	float pointsSinceLastColorChange = 0f;
 
-	float lightAlpha = 0.75f;
+	float lightAlpha = NORM_LIGHT_ALPHA;
     const float NORM_LIGHT_ALPHA = 0.75f;
 
     public Color[] BackgroundColors;
@@ -223,7 +223,7 @@ public class BackgroundColorManager : MonoBehaviour
 		    setLightWhiteness(lightAlpha);
 
 		    // At alpha 1 the glow is at scale 300 and it shrinks toward 75 as the flash fades.
-		    float scaleAmt = (float)ExtensionMethods.convertToRange(lightAlpha, 0f, 1f, 75, 300);
+		    float scaleAmt = ExtensionMethods.convertToRange(lightAlpha, 0f, 1f, 75, 300);
 		    backgroundLightGradientObject.transform.localScale = new Vector3(scaleAmt, scaleAmt, scaleAmt);
 		    
 		}
