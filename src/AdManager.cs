@@ -251,8 +251,8 @@ public class AdManager : MonoBehaviour {
 	//HYBRID DAILIES/REGULAR MODE AD STUFF
 	private const string SCORE_BASELINE = "score_baseline";
 	private const string SCORE_BASELINE_DAILY = "score_baseline_daily";
-	private static int score_baseline = 50;
-	private static int score_baseline_daily = 50;
+	private static int score_baseline = SCORE_BASELINE_DEFUALT;
+	private static int score_baseline_daily = SCORE_BASELINE_DEFUALT;
 	private const int SCORE_BASELINE_HARD_MIN = 25;
 	private const int SCORE_BASELINE_DEFUALT = 50;
 
